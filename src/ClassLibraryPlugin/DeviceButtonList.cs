@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace ClassLibraryPlugin
+{
+    public class DeviceButtonList : List<DeviceButton>
+    {
+    }
+}
