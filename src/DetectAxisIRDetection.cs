@@ -628,9 +628,9 @@ namespace SpecificComponents.Detect
         }
         
         /// <summary>
-        /// Smooths flickering dots. It buffers cloned frames, fills short runs with fewer dots by
-        /// repeating the last frame that had more, and outputs the first buffered frame holding any
-        /// dot. The output therefore lags by about the buffer length.
+        /// Smooths flickering dots. It buffers cloned frames, fills a short gap between frames with
+        /// the same dot count by repeating the frame before the gap, and outputs the first buffered
+        /// frame holding any dot. The output therefore lags by about the buffer length.
         /// </summary>
         public void badLEDmode(ref WiimoteChangedEventArgs args)
         {
@@ -700,14 +700,18 @@ namespace SpecificComponents.Detect
                                 lastLostIRSensors = 0;
                             }
                         }
+                        // The highest count with a closed gap is filled; later passes would reset it.
+                        if (lastFoundIRSensors > 0 && lastLostIRSensors > 0)
+                        {
+                            break;
+                        }
                     }
                 }
                 
-                // Only the result of the final pass over i = 1 remains here. The copy covers
-                // indexes after the run's last frame, fewer than lastLostIRSensors of them.
+                // The copy covers the lastLostIRSensors indexes after the run's last frame.
                 if (lastFoundIRSensors > 0 && lastLostIRSensors > 0)
                 {
-                    for (int n = lastFoundIRSensorsChange + 1; n < lastFoundIRSensorsChange + lastLostIRSensors; n++)
+                    for (int n = lastFoundIRSensorsChange + 1; n <= lastFoundIRSensorsChange + lastLostIRSensors; n++)
                     {
                         // The same state object is stored in several slots, not a copy.
                         lessBrightLEDinterpolation[n] = lessBrightLEDinterpolation[lastFoundIRSensorsChange];

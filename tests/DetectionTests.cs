@@ -121,7 +121,7 @@ public class DetectionTests
     }
 
     [Fact]
-    public void LessBrightLEDModeLagsAndPassesOverReportsWithoutDots()
+    public void LessBrightLEDModeLagsPassesOverReportsWithoutDotsAndFillsShortGaps()
     {
         CommonKonfigurator konfigurator = CommonKonfigurator.getInstance();
         bool enabled = konfigurator.lessBrightLEDModeEnabled;
@@ -136,6 +136,18 @@ public class DetectionTests
             Assert.Equal((10f, 10f), aim(report(412, 384, 612, 384)));
             // The head of the buffer is now the report without dots: the centre report follows.
             Assert.Equal((50f, 50f), aim(report(612, 584, 812, 584)));
+
+            // A stray third dot between pairs is replaced by the pair before it.
+            konfigurator.lessBrightLEDModeBufferLength = 5;
+            for (int n = 0; n < 4; n++)
+            {
+                aim(report(212, 584, 412, 584));
+            }
+            Assert.Equal((90f, 90f), aim(report(212, 584, 412, 584, 900, 100)));
+            for (int n = 0; n < 5; n++)
+            {
+                Assert.Equal((90f, 90f), aim(report(212, 584, 412, 584)));
+            }
         }
         finally
         {
