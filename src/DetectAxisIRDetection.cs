@@ -271,25 +271,25 @@ namespace SpecificComponents.Detect
                 );
             // Degenerate geometry can yield infinite coordinates. In that case the previous output
             // is kept. Only X and Y are tested, not NaN.
-            if (float.IsInfinity(actualP0.X) || float.IsInfinity(actualP0.X))
+            if (float.IsInfinity(actualP0.X))
             {
                 fourLEDAxis.percentX = oldFourLEDAxis.percentX;
                 fourLEDAxis.percentY = oldFourLEDAxis.percentY;
                 return;
             }
-            if (float.IsInfinity(actualP0.Y) || float.IsInfinity(actualP0.Y))
+            if (float.IsInfinity(actualP0.Y))
             {
                 fourLEDAxis.percentX = oldFourLEDAxis.percentX;
                 fourLEDAxis.percentY = oldFourLEDAxis.percentY;
                 return;
             }
-            if (float.IsInfinity(actualP1.X) || float.IsInfinity(actualP1.X))
+            if (float.IsInfinity(actualP1.X))
             {
                 fourLEDAxis.percentX = oldFourLEDAxis.percentX;
                 fourLEDAxis.percentY = oldFourLEDAxis.percentY;
                 return;
             }
-            if (float.IsInfinity(actualP1.Y) || float.IsInfinity(actualP1.Y))
+            if (float.IsInfinity(actualP1.Y))
             {
                 fourLEDAxis.percentX = oldFourLEDAxis.percentX;
                 fourLEDAxis.percentY = oldFourLEDAxis.percentY;
