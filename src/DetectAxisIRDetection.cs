@@ -346,7 +346,7 @@ namespace SpecificComponents.Detect
 
             //mittelpunkte -> swing
 
-            PointF defaultCalibrationDisp = new PointF((float)(defaultCalibration[5].middlePoint.X + (defaultCalibration[5].distance / 2)), defaultCalibration[5].middlePoint.Y);
+            PointF defaultCalibrationDisp = new PointF(defaultCalibration[5].middlePoint.X + (defaultCalibration[5].distance / 2), defaultCalibration[5].middlePoint.Y);
             defaultCalibrationDisp = MathHelper.extendDistanceForPoint(
                     defaultCalibration[5].middlePoint,
                     defaultCalibrationDisp,
@@ -648,8 +648,7 @@ namespace SpecificComponents.Detect
                 if (commonKonfigurator.getLessBrightLEDModeBufferLength() - 1 <= lessBrightLEDinterpolation.Count)
                 {
                     int removeCount = lessBrightLEDinterpolation.Count - commonKonfigurator.getLessBrightLEDModeBufferLength();
-                    bool buffRemove = removeCount > 0;
-                    if (buffRemove)
+                    if (removeCount > 0)
                     {
                         for (; removeCount > 0; removeCount--)
                         {
