@@ -221,19 +221,19 @@ namespace SpecificComponents.Detect
             PointF defaultCalibrationStart = defaultCalibration[5].middlePoint;
             // Centre of a 1024x768 raw camera frame. It is the pivot for distance scaling and for
             // rotating the live dots.
-            PointF defaultCalibrationADBorder = new PointF(
+            PointF cameraFrameCenter = new PointF(
                     512,
                     384
                 );
             //target erweitern
             float defaultExtendDistance = actual.distance - defaultCalibration[5].distance;
-            adjustDistanceForCalibrationPoint(1, defaultCalibrationADBorder, defaultExtendDistance * defaultLensScaleFactor, ref defaultCalibration);
+            adjustDistanceForCalibrationPoint(1, cameraFrameCenter, defaultExtendDistance * defaultLensScaleFactor, ref defaultCalibration);
 						
-            adjustDistanceForCalibrationPoint(2, defaultCalibrationADBorder, defaultExtendDistance * defaultLensScaleFactor, ref defaultCalibration);
+            adjustDistanceForCalibrationPoint(2, cameraFrameCenter, defaultExtendDistance * defaultLensScaleFactor, ref defaultCalibration);
 						
-            adjustDistanceForCalibrationPoint(3, defaultCalibrationADBorder, defaultExtendDistance * defaultLensScaleFactor, ref defaultCalibration);
+            adjustDistanceForCalibrationPoint(3, cameraFrameCenter, defaultExtendDistance * defaultLensScaleFactor, ref defaultCalibration);
 						
-            adjustDistanceForCalibrationPoint(4, defaultCalibrationADBorder, defaultExtendDistance * defaultLensScaleFactor, ref defaultCalibration);
+            adjustDistanceForCalibrationPoint(4, cameraFrameCenter, defaultExtendDistance * defaultLensScaleFactor, ref defaultCalibration);
 						
 						
             //Middle des Bildes / Kalibrierungs
@@ -305,17 +305,17 @@ namespace SpecificComponents.Detect
             actualSwingAngleInvert = MathHelper.normalizeAngle(actualSwingAngleInvert);
             actual.irSensor[0] = MathHelper.RotatePoint(
                     actual.irSensor[0],
-                    defaultCalibrationADBorder,
+                    cameraFrameCenter,
                     actualSwingAngle
                 );
             actual.irSensor[1] = MathHelper.RotatePoint(
                     actual.irSensor[1],
-                    defaultCalibrationADBorder,
+                    cameraFrameCenter,
                     actualSwingAngle
                 );
             actual.middlePoint = MathHelper.RotatePoint(
                     actual.middlePoint,
-                    defaultCalibrationADBorder,
+                    cameraFrameCenter,
                     actualSwingAngle
                 );
 
